@@ -1,0 +1,34 @@
+using System.Security;
+
+namespace Fenromex.SP.Innovator.Bdc.Utils
+{
+    internal class IomUtil
+    {
+        internal static Aras.IOM.Item GetItems(string itemType)
+        {
+            // create an IOM session with Innovator
+            Aras.IOM.Innovator innovator = GetIomInstance();
+
+            // get all items of the requested item type
+            Aras.IOM.Item myItemType = innovator.newItem(itemType, "get");
+            Aras.IOM.Item myItemTypes = myItemType.apply();
+
+            return myItemTypes;
+        }
+
+        private static Aras.IOM.Innovator GetIomInstance()
+        {
+            // create an IOM session with Innovator
+            Aras.IOM.Innovator innovator = Aras.IOM.IomFactory.CreateInnovator(null);
+            Aras.IOM.HttpServerConnection connection = Aras.IOM.IomFactory.CreateHttpServerConnection(Settings.InnovatorServerUrl, Settings.InnovatorDatabaseName, Settings.InnovatorUserName, Settings.InnovatorPassword);
+            Aras.IOM.Item loginResult = connection.Login();
+            // if authentication failed the result return value is error
+            if (loginResult.isError())
+            {
+                throw new System.Security.SecurityException(string.Format("The requested login failed for user {0}.", Settings.InnovatorUserName));
+            }
+            innovator = Aras.IOM.IomFactory.CreateInnovator(connection);
+            return innovator;
+        }
+    }
+}
