@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Net;
@@ -16,11 +17,16 @@ namespace Fenromex.SP.Innovator.Bdc.Tests
         private static readonly string m_sample = Path.Combine(AppContext.BaseDirectory, "InnovatorSolutions.xml");
 
         [Fact]
-        public void ReadList_gives_every_part_with_its_values_parsed()
+        public void ReadList_gives_every_part_with_its_values_parsed_in_any_culture_and_logs_out()
         {
+            CultureInfo culture = CultureInfo.CurrentCulture;
+            CultureInfo.CurrentCulture = new CultureInfo("de-DE");
             using (HttpListener server = InnovatorServer.Server.Start(m_sample))
             {
                 PartEntity[] parts = PartEntityService.ReadList().ToArray();
+                CultureInfo.CurrentCulture = culture;
+
+                Assert.Equal(0, InnovatorServer.Server.OpenSessions);
 
                 Assert.Equal(new[] { "P-1001", "P-1002", "P-1003" }, parts.Select(p => p.item_number));
                 PartEntity housing = parts[0];

@@ -5,7 +5,11 @@ using System.Xml;
 
 namespace Aras.IOM
 {
-    public class HttpServerConnection
+    public interface IServerConnection
+    {
+    }
+
+    public class HttpServerConnection : IServerConnection
     {
         private static readonly HttpClient m_client = new HttpClient();
         private readonly string m_url;
@@ -27,6 +31,14 @@ namespace Aras.IOM
         public Item Login()
         {
             return Send("ValidateUser", "<Item/>");
+        }
+
+        /// <summary>
+        /// Asks the server to end the session that Login opened.
+        /// </summary>
+        public void Logout()
+        {
+            Send("LogOff", "<Item/>");
         }
 
         /// <summary>

@@ -26,6 +26,11 @@ namespace Aras.IOM
             return new Item(m_connection, node);
         }
 
+        public IServerConnection getConnection()
+        {
+            return m_connection;
+        }
+
         /// <summary>
         /// The MD5 hash of the text, as lowercase hex: the form in which Innovator takes a password.
         /// </summary>

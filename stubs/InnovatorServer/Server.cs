@@ -16,6 +16,13 @@ namespace InnovatorServer
         /// </summary>
         public const string Prefix = "http://localhost:80/InnovatorServer/Server/";
 
+        private static int m_openSessions;
+
+        /// <summary>
+        /// The sessions that a ValidateUser opened and no LogOff has ended yet.
+        /// </summary>
+        public static int OpenSessions { get { return m_openSessions; } }
+
         public static void Main(string[] args)
         {
             Start(args[0]);
@@ -43,7 +50,7 @@ namespace InnovatorServer
         }
 
         /// <summary>
-        /// A Fault where the database, user or password hash don't match the file; else a Result.
+        /// A Fault where the database, user or password hash don't match the file; else a Result, counting the open sessions.
         /// </summary>
         private static void Answer(XElement data, HttpListenerContext context)
         {
@@ -57,8 +64,9 @@ namespace InnovatorServer
             {
                 answer = Fault("Authentication failed for " + user);
             }
-            else if (context.Request.Headers["SOAPACTION"] == "ValidateUser")
+            else if (context.Request.Headers["SOAPACTION"] == "ValidateUser" || context.Request.Headers["SOAPACTION"] == "LogOff")
             {
+                m_openSessions += context.Request.Headers["SOAPACTION"] == "ValidateUser" ? 1 : -1;
                 answer = new XElement("Result");
             }
             else if (context.Request.Headers["SOAPACTION"] == "ApplyItem" && (string)item.Attribute("action") == "get")

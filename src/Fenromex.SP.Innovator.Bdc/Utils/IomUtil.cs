@@ -12,6 +12,8 @@ namespace Fenromex.SP.Innovator.Bdc.Utils
             // get all items of the requested item type
             Aras.IOM.Item myItemType = innovator.newItem(itemType, "get");
             Aras.IOM.Item myItemTypes = myItemType.apply();
+            // log out, so that the session doesn't stay open on the server
+            ((Aras.IOM.HttpServerConnection)innovator.getConnection()).Logout();
 
             return myItemTypes;
         }
