@@ -10,12 +10,12 @@ namespace Fenromex.SP.Innovator.Bdc.Utils
             Aras.IOM.Innovator innovator = GetIomInstance();
 
             // get all items of the requested item type
-            Aras.IOM.Item myItemType = innovator.newItem(itemType, "get");
-            Aras.IOM.Item myItemTypes = myItemType.apply();
+            Aras.IOM.Item query = innovator.newItem(itemType, "get");
+            Aras.IOM.Item result = query.apply();
             // log out, so that the session doesn't stay open on the server
             ((Aras.IOM.HttpServerConnection)innovator.getConnection()).Logout();
 
-            return myItemTypes;
+            return result;
         }
 
         private static Aras.IOM.Innovator GetIomInstance()
