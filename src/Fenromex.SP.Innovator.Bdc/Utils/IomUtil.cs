@@ -21,7 +21,6 @@ namespace Fenromex.SP.Innovator.Bdc.Utils
         private static Aras.IOM.Innovator GetIomInstance()
         {
             // create an IOM session with Innovator
-            Aras.IOM.Innovator innovator = Aras.IOM.IomFactory.CreateInnovator(null);
             Aras.IOM.HttpServerConnection connection = Aras.IOM.IomFactory.CreateHttpServerConnection(Settings.InnovatorServerUrl, Settings.InnovatorDatabaseName, Settings.InnovatorUserName, Settings.InnovatorPassword);
             Aras.IOM.Item loginResult = connection.Login();
             // if authentication failed the result return value is error
@@ -29,8 +28,7 @@ namespace Fenromex.SP.Innovator.Bdc.Utils
             {
                 throw new System.Security.SecurityException(string.Format("The requested login failed for user {0}.", Settings.InnovatorUserName));
             }
-            innovator = Aras.IOM.IomFactory.CreateInnovator(connection);
-            return innovator;
+            return Aras.IOM.IomFactory.CreateInnovator(connection);
         }
     }
 }
