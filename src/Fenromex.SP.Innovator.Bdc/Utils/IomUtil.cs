@@ -26,7 +26,7 @@ namespace Fenromex.SP.Innovator.Bdc.Utils
             // if authentication failed the result return value is error
             if (loginResult.isError())
             {
-                throw new System.Security.SecurityException(string.Format("The requested login failed for user {0}.", Settings.InnovatorUserName));
+                throw new SecurityException(string.Format("The requested login failed for user {0}.", Settings.InnovatorUserName));
             }
             return Aras.IOM.IomFactory.CreateInnovator(connection);
         }
