@@ -28,7 +28,7 @@ namespace Fenromex.SP.Innovator.Bdc.PartBdcModel
         /// </summary>
         public static IEnumerable<PartEntity> ReadList()
         {
-            return GetAllEntities().ToArray<PartEntity>();
+            return GetAllEntities().ToArray();
         }
 
         public static List<PartEntity> GetAllEntities()
